@@ -207,10 +207,9 @@ namespace UnityEngine
                     now.Add((a, b));
                     if (touching.Contains((a, b)))
                         continue;
-                    foreach (MonoBehaviour mb in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-                        mb.Send("OnTriggerEnter2D", b);
-                    foreach (MonoBehaviour mb in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-                        mb.Send("OnTriggerEnter2D", a);
+                    foreach ((Collider2D self, Collider2D other) in new[] { (a, b), (b, a) })
+                        foreach (MonoBehaviour mb in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+                            mb.Send("OnTriggerEnter2D", other);
                 }
             touching = now;
 
