@@ -100,12 +100,10 @@ public static class Program
         return Make(name, x, y, parent, sprite).GetComponent<SpriteRenderer>();
     }
 
-    static Collider2D Box(GameObject go, string tag, float width, float height)
+    static void Box(GameObject go, string tag, float width, float height)
     {
         go.tag = tag;
-        Collider2D box = go.AddComponent<Collider2D>();
-        box.size = new Vector2(width, height);
-        return box;
+        go.AddComponent<Collider2D>().size = new Vector2(width, height);
     }
 
     static void Cam()
